@@ -17,12 +17,12 @@ public static class WarehouseExtendServiceCollectionExtensions
 
         // If the section is absent, Get returns null and the next line throws when the context is
         // first resolved.
-        var dbSetings = configuration.GetSection("WarehouseExtendDBSettings").Get<WarehouseExtendDBSettings>();
+        var dbSettings = configuration.GetSection("WarehouseExtendDBSettings").Get<WarehouseExtendDBSettings>();
 
         // add DB context
         services.AddDbContext<WarehouseExtendDbContext>(x =>
         {
-            x.UseSqlServer(dbSetings.ConnectionString);
+            x.UseSqlServer(dbSettings.ConnectionString);
         }, ServiceLifetime.Transient, ServiceLifetime.Scoped);
 
         // Service
