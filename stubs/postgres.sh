@@ -6,5 +6,9 @@ if ! command -v pg_ctlcluster >/dev/null; then
   apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
 pg_lsclusters -h | grep -q '^15 main' || pg_createcluster 15 main
-pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
+# A server killed just before may leave processes and lock files for a moment: try the start again.
+for try in 1 2 3 4 5; do
+  pg_isready -q && break
+  pg_ctlcluster 15 main start || sleep 2
+done
 runuser -u postgres -- psql -qc "ALTER USER postgres PASSWORD 'postgres'"
